@@ -56,8 +56,7 @@ namespace TELTATRO.LicensingInstallerKit
 		{
 			get
 			{
-				return controller ?? ( controller = new LicenseController( ProductConfiguration.Product, ProductConfiguration.Company,
-				                                                           ProductConfiguration.RegistryRoot, ProductConfiguration.Version ) );
+				return controller ?? ( controller = ControllerFor( ProductConfiguration.Version ) );
 			}
 		}
 
@@ -111,9 +110,7 @@ namespace TELTATRO.LicensingInstallerKit
 
 		protected void DeactivatePreviousProduct()
 		{
-			Deactivate( new LicenseController( ProductConfiguration.Product, ProductConfiguration.Company,
-			                                   ProductConfiguration.RegistryRoot, ProductConfiguration.PreviousVersion ),
-			            ProductConfiguration.PreviousVersion );
+			Deactivate( ControllerFor( ProductConfiguration.PreviousVersion ), ProductConfiguration.PreviousVersion );
 		}
 
 		protected void DeactivateProduct()
@@ -132,6 +129,11 @@ namespace TELTATRO.LicensingInstallerKit
 			{
 				productKey.Set( "InstantMessagingApplication", Path.Combine( InstallContext.InstallFolder, ApplicationExecutable ) );
 			}
+		}
+
+		private ILicenseController ControllerFor( string version )
+		{
+			return new LicenseController( ProductConfiguration.Product, ProductConfiguration.Company, ProductConfiguration.RegistryRoot, version );
 		}
 
 		/// <summary>
