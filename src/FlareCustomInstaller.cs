@@ -217,9 +217,9 @@ namespace TELTATRO.InstallFlareKit
                 if (string.IsNullOrEmpty(existingValue) ||
                     !new Url(existingValue, UrlParseOptions.Default, UriKind.RelativeOrAbsolute).DoesFileExist())
                 {
-                    string keyName = "Microsoft.TeamFoundation.PowerTools.CheckinPolicies.ChangesetComments";
-                    LogLine(StringResources.Get(9, "Setting registry key: {0}\\{1} to {2}"), localMachine.RootKey, keyName, expectedValue);
-                    localMachine.Set(keyName, expectedValue);
+                    string valueName = "Microsoft.TeamFoundation.PowerTools.CheckinPolicies.ChangesetComments";
+                    LogLine(StringResources.Get(9, "Setting registry key: {0}\\{1} to {2}"), localMachine.RootKey, valueName, expectedValue);
+                    localMachine.Set(valueName, expectedValue);
                 }
                 else
                 {
